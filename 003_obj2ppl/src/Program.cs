@@ -85,9 +85,9 @@ namespace obj2ppl {
             } else if(vec.Y == 0) {
                 orientation = vec.X < 0 ? -90 : 90;
             } else {
-                // For a normal with both X and Y nonzero, the sign flip keeps the angle's sign
-                // tied to X, e.g. (1,1,0) gives -45 and (-1,1,0) gives 45.
-                orientation = 180 / Math.PI * (vec.X < 0 ? 1 : -1) * Math.Atan(vec.X / vec.Y);
+                // Measured from -Y toward +X, as the axis cases above, e.g. (1,1,0) gives 135 and
+                // (-1,-1,0) gives -45.
+                orientation = 180 / Math.PI * Math.Atan2(vec.X, -vec.Y);
             }
 
             // A horizontal normal would divide by zero in the tilt formula, so it is set to 90
@@ -96,9 +96,9 @@ namespace obj2ppl {
                 azimuth = 90;
                 return;
             }
-            // Tilt from the vertical: a normal (1,0,1) gives atan(1/1) = 45. A downward Z gives a
-            // negative ratio, so the result is negative rather than above 90.
-            azimuth = 180 / Math.PI * Math.Atan(Math.Sqrt(vec.X * vec.X + vec.Y * vec.Y) / vec.Z);
+            // Tilt from the vertical: a normal (1,0,1) gives 45, and a downward Z gives more than
+            // 90, e.g. (0,-1,-1) gives 135.
+            azimuth = 180 / Math.PI * Math.Atan2(Math.Sqrt(vec.X * vec.X + vec.Y * vec.Y), vec.Z);
         }
 
         private static void showHelp() {
