@@ -1,3 +1,4 @@
+using System.Globalization;
 using Xunit;
 
 namespace tests
@@ -41,6 +42,22 @@ namespace tests
         {
             string obj = Tool.WriteFile("v 0 0 0\n" + vertices + "\ng zone\nusemtl wall\nf 1 2 3\n");
             Assert.Contains("inc\tinc_0\t" + angles + "\n", Tool.Run("obj2ppl", obj));
+        }
+
+        [Fact]
+        public void ReadsDotDecimalsUnderACommaLocaleAndFacesWithATrailingComment()
+        {
+            string obj = Tool.WriteFile("v 0 0 0\nv 0.5 0 0\nv 0 0 0.5\ng zone\nusemtl wall\nf 1 2 3 # wall\n");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Contains("\tinc_0\t0,125\tf\t", Tool.Run("obj2ppl", obj));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Popolo.ThreeDimensions;
 
@@ -26,7 +27,7 @@ namespace obj2ppl {
                     // Splitting on single spaces assumes exactly one space between fields; extra
                     // spaces give empty entries and shift the values read.
                     string[] rec = line.Split(" ");
-                    ps.Add(new Point(double.Parse(rec[1]), double.Parse(rec[2]), double.Parse(rec[3])));
+                    ps.Add(new Point(double.Parse(rec[1], CultureInfo.InvariantCulture), double.Parse(rec[2], CultureInfo.InvariantCulture), double.Parse(rec[3], CultureInfo.InvariantCulture)));
                     continue;
                 }
                 if(line.StartsWith("g ")) {
@@ -40,7 +41,7 @@ namespace obj2ppl {
                     continue;
                 }
                 if(line.StartsWith("f ")) {
-                    var rec = line.Split(" ");
+                    var rec = line.Split(" ", StringSplitOptions.RemoveEmptyEntries);
                     // A face with n vertices is split as a fan from its first vertex into n-2
                     // triangles, e.g. a quad 1 2 3 4 gives (1,2,3) and (1,3,4).
                     for(int i = 0; i < rec.Length - 3; i++) {
