@@ -1,3 +1,4 @@
+using System.Globalization;
 using Popolo.Numerics;
 using Xunit;
 
@@ -23,6 +24,18 @@ namespace tests
             Assert.Equal("2024,7,1,1,40,0,23.48,15.96,179.89,40.21,25.40,74.57", lines[6]);
             Assert.Equal("2024,7,1,2,0,0,23.50,16.00,300.00,100.00,50.00,70.00", lines[7]);
             Assert.Equal("2024,7,1,4,0,0,27.00,14.00,700.00,500.00,200.00,50.00", lines[13]);
+
+            // A locale with a decimal comma reads and writes the same dot decimals.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(string.Join('\n', lines), Tool.Run("cnvweather", weather, "-t", "1200").TrimEnd());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -45,14 +45,16 @@ namespace tests
         }
 
         [Fact]
-        public void ReadsDotDecimalsUnderACommaLocaleAndFacesWithATrailingComment()
+        public void ReadsAndWritesDotDecimalsUnderACommaLocaleAndFacesWithATrailingComment()
         {
             string obj = Tool.WriteFile("v 0 0 0\nv 0.5 0 0\nv 0 0 0.5\ng zone\nusemtl wall\nf 1 2 3 # wall\n");
             CultureInfo culture = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             try
             {
-                Assert.Contains("\tinc_0\t0,125\tf\t", Tool.Run("obj2ppl", obj));
+                string model = Tool.Run("obj2ppl", obj);
+                Assert.Contains("inc\tinc_0\t0.00\t90.00\n", model);
+                Assert.Contains("\tinc_0\t0.125\tf\t", model);
             }
             finally
             {

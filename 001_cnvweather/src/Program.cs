@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -67,15 +68,15 @@ namespace cnvweather
                     // must have at least 12 numeric fields or parsing throws.
                     string[] vals = line!.Split(',');
                     dtl.Add(new DateTime(int.Parse(vals[0]), int.Parse(vals[1]), int.Parse(vals[2]), int.Parse(vals[3]), int.Parse(vals[4]), int.Parse(vals[5])));
-                    dbtl.Add(double.Parse(vals[6]));
-                    abhl.Add(double.Parse(vals[7]));
-                    dnil.Add(double.Parse(vals[9]));
-                    dhil.Add(double.Parse(vals[10]));
-                    nirl.Add(double.Parse(vals[11]));
+                    dbtl.Add(double.Parse(vals[6], CultureInfo.InvariantCulture));
+                    abhl.Add(double.Parse(vals[7], CultureInfo.InvariantCulture));
+                    dnil.Add(double.Parse(vals[9], CultureInfo.InvariantCulture));
+                    dhil.Add(double.Parse(vals[10], CultureInfo.InvariantCulture));
+                    nirl.Add(double.Parse(vals[11], CultureInfo.InvariantCulture));
                     // Column 8 holds global horizontal radiation and columns 9 to 11 hold direct
                     // normal, diffuse horizontal and nocturnal. The output keeps this column
                     // order.
-                    ghrl.Add(double.Parse(vals[8]));
+                    ghrl.Add(double.Parse(vals[8], CultureInfo.InvariantCulture));
                     line = sr.ReadLine();
                 } while (line != null);
 
@@ -145,8 +146,8 @@ namespace cnvweather
             for (int i = 0; i < n; i++)
             {
                 Console.WriteLine(curr.Year + "," + curr.Month + "," + curr.Day + "," + curr.Hour + "," + curr.Minute + "," + curr.Second + "," +
-                    dbtNew[i].ToString("F2") + "," + abhNew[i].ToString("F2") + "," + ghrNew[i].ToString("F2") +
-                    "," + dniNew[i].ToString("F2") + "," + dhiNew[i].ToString("F2") + "," + nirNew[i].ToString("F2"));
+                    dbtNew[i].ToString("F2", CultureInfo.InvariantCulture) + "," + abhNew[i].ToString("F2", CultureInfo.InvariantCulture) + "," + ghrNew[i].ToString("F2", CultureInfo.InvariantCulture) +
+                    "," + dniNew[i].ToString("F2", CultureInfo.InvariantCulture) + "," + dhiNew[i].ToString("F2", CultureInfo.InvariantCulture) + "," + nirNew[i].ToString("F2", CultureInfo.InvariantCulture));
                 curr = curr.AddSeconds(ts);
             }
         }

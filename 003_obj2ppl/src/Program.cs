@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 using Popolo.ThreeDimensions;
 
 namespace obj2ppl {
@@ -42,7 +43,7 @@ namespace obj2ppl {
             for(int i = 0; i < wObj.Faces.Length; i++) {
                 double ori, azi;
                 calcAngle(wObj.Faces[i].Plane.NormalUnit, out ori, out azi);
-                sb.AppendLine("inc\tinc_" + i.ToString() + "\t" + ori.ToString("F2") + "\t" + azi.ToString("F2"));
+                sb.AppendLine("inc\tinc_" + i.ToString() + "\t" + ori.ToString("F2", CultureInfo.InvariantCulture) + "\t" + azi.ToString("F2", CultureInfo.InvariantCulture));
             }
             ppl = ppl.Replace("<INC_DATA>", sb.ToString());
 
@@ -61,7 +62,7 @@ namespace obj2ppl {
                     // The face index j is the same index used for inc_ above, so each wall points
                     // at its own face's tilt and orientation.
                     sb.AppendLine("\twl\tmat_" + mIndex.ToString() + "\tinc_" + j.ToString()
-                        + "\t" + wObj.Faces[j].Area.ToString() + "\tf\t//" + mName);
+                        + "\t" + wObj.Faces[j].Area.ToString(CultureInfo.InvariantCulture) + "\tf\t//" + mName);
                     sb.AppendLine("\t\t4.5\t0.8\t0.9");
                     sb.AppendLine("\t\t15.0\t0.8\t0.9");
                 }
