@@ -1,4 +1,3 @@
-using System.Globalization;
 using Popolo.Numerics;
 using Xunit;
 
@@ -26,16 +25,7 @@ namespace tests
             Assert.Equal("2024,7,1,4,0,0,27.00,14.00,700.00,500.00,200.00,50.00", lines[13]);
 
             // A locale with a decimal comma reads and writes the same dot decimals.
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-            try
-            {
-                Assert.Equal(string.Join('\n', lines), Tool.Run("cnvweather", weather, "-t", "1200").TrimEnd());
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
-            }
+            Assert.Equal(string.Join('\n', lines), Tool.RunInCulture("de-DE", "cnvweather", weather, "-t", "1200").TrimEnd());
         }
 
         [Fact]

@@ -1,4 +1,3 @@
-using System.Globalization;
 using Xunit;
 
 namespace tests
@@ -48,18 +47,9 @@ namespace tests
         public void ReadsAndWritesDotDecimalsUnderACommaLocaleAndFacesWithATrailingComment()
         {
             string obj = Tool.WriteFile("v 0 0 0\nv 0.5 0 0\nv 0 0 0.5\ng zone\nusemtl wall\nf 1 2 3 # wall\n");
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-            try
-            {
-                string model = Tool.Run("obj2ppl", obj);
-                Assert.Contains("inc\tinc_0\t0.00\t90.00\n", model);
-                Assert.Contains("\tinc_0\t0.125\tf\t", model);
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
-            }
+            string model = Tool.RunInCulture("de-DE", "obj2ppl", obj);
+            Assert.Contains("inc\tinc_0\t0.00\t90.00\n", model);
+            Assert.Contains("\tinc_0\t0.125\tf\t", model);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using Xunit;
@@ -25,6 +26,21 @@ namespace tests
                 Console.SetOut(console);
             }
             return output.ToString();
+        }
+
+        /// <summary>Starts a tool as <see cref="Run"/> does, under another culture, e.g. de-DE.</summary>
+        public static string RunInCulture(string cultureName, string assemblyName, params string[] args)
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(cultureName);
+            try
+            {
+                return Run(assemblyName, args);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         /// <summary>Writes a text to a new temporary file and returns its path.</summary>
