@@ -44,9 +44,9 @@ namespace tests
         }
 
         [Fact]
-        public void ReadsAndWritesDotDecimalsUnderACommaLocaleAndFacesWithATrailingComment()
+        public void ReadsAndWritesDotDecimalsUnderACommaLocaleAndLinesWithExtraBlanks()
         {
-            string obj = Tool.WriteFile("v 0 0 0\nv 0.5 0 0\nv 0 0 0.5\ng zone\nusemtl wall\nf 1 2 3 # wall\n");
+            string obj = Tool.WriteFile("v  0 0 0\nv 0.5 0 0\nv 0 0 0.5\ng zone\nusemtl wall\nf 1 2 3 # wall\n");
             string model = Tool.RunInCulture("de-DE", "obj2ppl", obj);
             Assert.Contains("inc\tinc_0\t0.00\t90.00\n", model);
             Assert.Contains("\tinc_0\t0.125\tf\t", model);

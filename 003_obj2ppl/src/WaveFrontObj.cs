@@ -24,9 +24,8 @@ namespace obj2ppl {
             List<Trigon> tris = new List<Trigon>();
             foreach(string line in lines) {
                 if(line.StartsWith("v ")) {
-                    // Splitting on single spaces assumes exactly one space between fields; extra
-                    // spaces give empty entries and shift the values read.
-                    string[] rec = line.Split(" ");
+                    // Empty entries from extra spaces between fields are skipped.
+                    string[] rec = line.Split(" ", StringSplitOptions.RemoveEmptyEntries);
                     ps.Add(new Point(double.Parse(rec[1], CultureInfo.InvariantCulture), double.Parse(rec[2], CultureInfo.InvariantCulture), double.Parse(rec[3], CultureInfo.InvariantCulture)));
                     continue;
                 }
