@@ -10,42 +10,42 @@ namespace genbnd
 	{
 		static void Main(string[] args)
 		{
-			List<string> ARGS;
-			Dictionary<string, string> OPTIONS;
-			setArgs(args, out ARGS, out OPTIONS);
+			List<string> mainArgs;
+			Dictionary<string, string> options;
+			setArgs(args, out mainArgs, out options);
 
-			if (OPTIONS.ContainsKey("help") || OPTIONS.ContainsKey("h"))
+			if (options.ContainsKey("help") || options.ContainsKey("h"))
 			{
 				showHelp();
 				return;
 			}
 
-			if (ARGS.Count == 0)
+			if (mainArgs.Count == 0)
 			{
 				Console.WriteLine("# Model file name is needed.");
 				return;
 			}
 
 			List<string> allInpLines = new List<string>();
-			for (int i = 0; i < ARGS.Count; i++)
-				allInpLines.AddRange(loadStrings(ARGS[i]));
+			for (int i = 0; i < mainArgs.Count; i++)
+				allInpLines.AddRange(loadStrings(mainArgs[i]));
 			string[] inps = allInpLines.ToArray();
 
 			int timeDiv = 3600;  // Simulation default value.
-			if (OPTIONS.ContainsKey("t"))
-				timeDiv = int.Parse(OPTIONS["t"]);                // time step (sec)
+			if (options.ContainsKey("t"))
+				timeDiv = int.Parse(options["t"]);                // time step (sec)
 
 			DateTime startDate = new DateTime(1999, 1, 1, 0, 0, 0);      // Simulation default value.
-			if (OPTIONS.ContainsKey("s"))
+			if (options.ContainsKey("s"))
 			{
-				string[] sDate = OPTIONS["s"].Split('/');
+				string[] sDate = options["s"].Split('/');
 				startDate = new DateTime(int.Parse(sDate[0]), int.Parse(sDate[1]), int.Parse(sDate[2]), 0, 0, 0);    // Start date (yyyy/M/d)
 			}
 
 			DateTime endDate = new DateTime(2000, 1, 1, 0, 0, 0);        // Simulation default value.
-			if (OPTIONS.ContainsKey("e"))
+			if (options.ContainsKey("e"))
 			{
-				string[] eDate = OPTIONS["e"].Split('/');
+				string[] eDate = options["e"].Split('/');
 				endDate = new DateTime(int.Parse(eDate[0]), int.Parse(eDate[1]), int.Parse(eDate[2]), 0, 0, 0);    // End date (yyyy/M/d)
 			}
 
