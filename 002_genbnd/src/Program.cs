@@ -125,10 +125,8 @@ namespace genbnd
 
 			// Whitespace outside double quotes is first collapsed to single spaces, then split on,
 			// so a quoted string containing spaces stays one token.
-			string[] tmpStrs = Regex.Split(Regex.Replace(sb.ToString(), @"(?<=\A(?:[^""]|""[^""]*"")*)\s+", @" ").TrimEnd().TrimStart(),
+			return Regex.Split(Regex.Replace(sb.ToString(), @"(?<=\A(?:[^""]|""[^""]*"")*)\s+", @" ").TrimEnd().TrimStart(),
 				@"(?<=\A(?:[^""]|""[^""]*"")*)\s+");
-
-			return tmpStrs;
 		}
 
 		static void showHelp()
