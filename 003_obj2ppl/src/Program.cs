@@ -41,9 +41,9 @@ namespace obj2ppl {
 
             sb.Clear();
             for(int i = 0; i < wObj.Faces.Length; i++) {
-                double ori, azi;
-                calcAngle(wObj.Faces[i].Plane.NormalUnit, out ori, out azi);
-                sb.AppendLine("inc\tinc_" + i.ToString() + "\t" + ori.ToString("F2", CultureInfo.InvariantCulture) + "\t" + azi.ToString("F2", CultureInfo.InvariantCulture));
+                double ori, tilt;
+                calcAngle(wObj.Faces[i].Plane.NormalUnit, out ori, out tilt);
+                sb.AppendLine("inc\tinc_" + i.ToString() + "\t" + ori.ToString("F2", CultureInfo.InvariantCulture) + "\t" + tilt.ToString("F2", CultureInfo.InvariantCulture));
             }
             ppl = ppl.Replace("<INC_DATA>", sb.ToString());
 
@@ -73,12 +73,12 @@ namespace obj2ppl {
             return ppl;
         }
 
-        private static void calcAngle(Vector3D vec,out double orientation,out double azimuth) {
+        private static void calcAngle(Vector3D vec,out double orientation,out double tilt) {
             // A normal along Z has no horizontal direction, so orientation is fixed at 0 and only
             // up (0) or down (180) is told apart.
             if(vec.X == 0 && vec.Y == 0) {
                 orientation = 0;
-                azimuth = vec.Z < 0 ? 180 : 0;
+                tilt = vec.Z < 0 ? 180 : 0;
                 return;
             }
             if(vec.X == 0) {
@@ -94,12 +94,12 @@ namespace obj2ppl {
             // A horizontal normal would divide by zero in the tilt formula, so it is set to 90
             // directly.
             if(vec.Z == 0) {
-                azimuth = 90;
+                tilt = 90;
                 return;
             }
             // Tilt from the vertical: a normal (1,0,1) gives 45, and a downward Z gives more than
             // 90, e.g. (0,-1,-1) gives 135.
-            azimuth = 180 / Math.PI * Math.Atan2(Math.Sqrt(vec.X * vec.X + vec.Y * vec.Y), vec.Z);
+            tilt = 180 / Math.PI * Math.Atan2(Math.Sqrt(vec.X * vec.X + vec.Y * vec.Y), vec.Z);
         }
 
         private static void showHelp() {
